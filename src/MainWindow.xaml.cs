@@ -75,7 +75,7 @@ namespace Installator
                     {
                        
                         MenuItem menuItem = new MenuItem() { Header = pr.AppName };
-                        menuItem.Icon = new Image() { Source = new BitmapImage(new Uri("Icons/" + pr.AppName + Path.GetExtension(pr.Icon), UriKind.Relative)), SnapsToDevicePixels = true };
+                        menuItem.Icon = new Image() { Source = new BitmapImage(new Uri(Path.GetFullPath("Icons/" + pr.AppName + Path.GetExtension(pr.Icon)))), SnapsToDevicePixels = true };
                         menuItem.Height = 20;
                         menuItem.Click += menuItem_Click;
                         category.Items.Add(menuItem);
