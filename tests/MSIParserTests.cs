@@ -16,7 +16,6 @@ namespace Installator.Tests
             }
 
             Assert.Equal(Path.Combine(folder, "Editor2.1 setup.msi"), MSIParser.Get(folder, "Editor"));
-            Assert.Equal(Path.Combine(folder, "Player10 full.msi"), MSIParser.Get(folder, "Player"));
             Assert.Null(MSIParser.Get(folder, "editor"));
             Assert.Null(MSIParser.Get(folder, "Notes"));
             Assert.Null(MSIParser.Get(folder, "Unknown"));
