@@ -15,7 +15,7 @@ namespace Installator
 
             // The name is everything before the first digit. For example, "Editor2.1 setup" yields
             // "Editor".
-            var regex = new Regex(@"^(?<name>[^\d]+)(?<num>[\d.]*)(?<description>[^\d.]+).*$");
+            var regex = new Regex(@"^(?<name>[^\d]+)(?<num>[\d.]*)(?<description>[^\d.]*).*$");
             foreach (var file in Directory.GetFiles(installpath, "*.msi"))
             {
                 var filename = Path.GetFileNameWithoutExtension(file);

@@ -44,14 +44,14 @@ namespace Installator
             MakeMenu();
         }
 
-        void Update()
+        void Update(bool rethrow = false)
         {
             try
             {
                 var webClient = new WebClient();
-                webClient.DownloadFile(new Uri(CONFIG_URL), "config.xml");
+                File.WriteAllBytes("config.xml", webClient.DownloadData(new Uri(CONFIG_URL)));
             }
-            catch { }
+            catch { if (rethrow) throw; }
         }
 
         private void MakeMenu()
@@ -161,7 +161,7 @@ namespace Installator
         {
             try
             {
-                Update();
+                Update(true);
                 for (int i = MainMenu.Items.Count - 7; i > 1; i--)
                 {
                     MainMenu.Items.RemoveAt(i);
@@ -321,6 +321,8 @@ namespace Installator
 
         void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            { labelTextBlock.Text = "Error download"; return; }
             try
             {
                     labelTextBlock.Text = "Installing " + application.AppName;
@@ -336,11 +338,12 @@ namespace Installator
                     p.StartInfo.CreateNoWindow = true;
                     p.Start();
             }
-            catch { }
+            catch { labelTextBlock.Text = "Error install"; }
        }
        
         public void processExited(object sender, EventArgs e)
         {
+            p.Dispose();
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 labelTextBlock.Text = "Installation Complete";
