@@ -321,7 +321,7 @@ namespace Installator
 
         void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Error != null || e.Cancelled)
+            if (e.Error != null)
             { labelTextBlock.Text = "Error download"; return; }
             try
             {
