@@ -49,7 +49,7 @@ namespace Installator
         {
             selectedApplications = applications.Where((a, i) => ((CheckBox)applicationsListBox.Items[i]).IsChecked == true).ToList();
             if (selectedApplications.Count == 0) return;
-            MyGlobalTrash.MiGlobalVariable = 1;
+            MyGlobalTrash.massInstall = 1;
             installStatusGrid.ItemsSource = selectedApplications;
             installSelectionGrid.IsEnabled = false;
             next = 0;
@@ -60,7 +60,7 @@ namespace Installator
         {
             if (next == selectedApplications.Count)
             {
-                MyGlobalTrash.MiGlobalVariable = 0;
+                MyGlobalTrash.massInstall = 0;
                 Row0Border.Child = installStatusGrid;
                 installSelectionGrid.IsEnabled = true;
                 return;

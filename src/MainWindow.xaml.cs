@@ -117,7 +117,7 @@ namespace Installator
 
         public void menuItem_Click(object sender, RoutedEventArgs e)
         {
-            if (MyGlobalTrash.MiGlobalVariable != 1)
+            if (MyGlobalTrash.massInstall != 1)
             { 
             Row0Border.Child = null;
             this.Height = 135;
@@ -265,7 +265,7 @@ namespace Installator
     }
     class MyGlobalTrash
     {
-        public static int MiGlobalVariable;
+        public static int massInstall;
         public static int otmena;
         public static int search;
         public static void MiGlobalFunction(){}
@@ -285,7 +285,7 @@ namespace Installator
             wc = new WebClient();
             labelTextBlock.Text = "Installing " + application.AppName;
             this.application = application;
-            if (MyGlobalTrash.MiGlobalVariable == 1)
+            if (MyGlobalTrash.massInstall == 1)
             {
                 cancelButton.Visibility = Visibility.Hidden;
                 installButton.Visibility = Visibility.Hidden;
@@ -367,7 +367,7 @@ namespace Installator
                     {
                         wc.DownloadFileCompleted -= new AsyncCompletedEventHandler(wc_DownloadFileCompleted);
                         wc.CancelAsync();
-                        MyGlobalTrash.MiGlobalVariable = 0;
+                        MyGlobalTrash.massInstall = 0;
          
                     }
 
