@@ -122,18 +122,18 @@ namespace Installator
             Row0Border.Child = null;
             this.Height = 135;
             this.Width = 400;
-            AppInfo selectedMenuItem = applications.Where(a => a.AppName == (string)((MenuItem)sender).Header).First();
+            AppInfo selectedApplication = applications.Where(a => a.AppName == (string)((MenuItem)sender).Header).First();
             this.WindowStyle = WindowStyle.ToolWindow;
-            this.Title = selectedMenuItem.AppName;
+            this.Title = selectedApplication.AppName;
             if (MyGlobalTrash.search == 1)
             {
                 MyGlobalTrash.search = 0;
-                Install tw = new Install(selectedMenuItem, true);
+                Install tw = new Install(selectedApplication, true);
                 Row0Border.Child = tw;
             }
             else
             {
-                Install tw = new Install(selectedMenuItem, false);
+                Install tw = new Install(selectedApplication, false);
                 Row0Border.Child = tw;
             }
             this.Visibility = Visibility.Visible;
@@ -358,10 +358,10 @@ namespace Installator
         public void wc_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e) // progress DOWNLOAD
         {
             progressBar.Value = e.ProgressPercentage;
-            int TotalSizez;
+            int totalSize;
             int bytesIn = (int)e.BytesReceived / 1024;
-            TotalSizez = (int)e.TotalBytesToReceive / 1024;
-            labelsize.Text = bytesIn.ToString() + "Kb /" + TotalSizez.ToString() + " Kb";
+            totalSize = (int)e.TotalBytesToReceive / 1024;
+            labelsize.Text = bytesIn.ToString() + "Kb /" + totalSize.ToString() + " Kb";
 
             if (MyGlobalTrash.otmena == 1) 
                     {
