@@ -35,9 +35,7 @@ namespace Installator
 
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-            var mainWindow = new MainWindow();
-
-            MainWindow = mainWindow;
+            MainWindow = new MainWindow();
 
             // Run blocks until shutdown, so nothing after it runs while the window is open.
             app.Run(MainWindow);
@@ -45,7 +43,6 @@ namespace Installator
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            var bla = (Exception)e.ExceptionObject;
         }
 
         public static MainWindow MainWindow { get; set; }
