@@ -71,7 +71,7 @@ namespace Installator
                 }
                 foreach (MenuItem category in cats)
                 {
-                    foreach (AppInfo pr in applications.Where(a => a.CategoryName == (string)category.Header).Select(a=>a))
+                    foreach (AppInfo pr in applications.Where(a => a.CategoryName == (string)category.Header))
                     {
                        
                         MenuItem menuItem = new MenuItem() { Header = pr.AppName };
